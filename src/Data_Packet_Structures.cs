@@ -57,25 +57,15 @@ namespace Shadow_Certification
         STOP_BLUETOOTH_RECIEVER_TEST_MODE_MESSAGE = 0x26
 
     }
+
+    //The Unit's Result Byte In A Generic Reply (2,<ref>,<result>)
+    public enum Command_Response_Status_List_Enum
+    {
+        Success = 0x01
+    }
     //*****************************************************************************************************
 
     //*********************************Non-Public User Interface*******************************************
-    public enum Send_Command_State_Enum
-    {
-        /// <summary>
-        /// Moves from sending to the client to waiting for its ACK, then back to not sending.
-        /// </summary>
-        Not_Sending_Command,
-        Send_Command_To_Client,
-        Waiting_For_Command_ACK
-    }
-
-    public enum Serial_Communication_Status
-    {
-        Communication_Not_Active,
-        Communication_Active
-    }
-
     public enum Set_GUI_Options_Enum
     {
         /// <summary>

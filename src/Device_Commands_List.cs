@@ -256,12 +256,12 @@ namespace Shadow_Certification
                 {
                     byte Res = (byte)Message_Recieved.ACK_Result;
                     string Desc = Global_Functions.Get_Save_DFU_Packet_Response_Command_Status_Description((Save_DFU_Packet_Result_Enum)Res);
-                    // Any result other than Success fails this packet and cancels every remaining
+                    // Any result other than SUCCSESS_SAVE_PACKET fails this packet and cancels every remaining
                     // firmware packet. Returns true for a NACK as well, because the ACK was
                     // consumed.
                     switch (Res)
                     {
-                        case (Byte)Save_DFU_Packet_Result_Enum.Success:
+                        case (Byte)Save_DFU_Packet_Result_Enum.SUCCSESS_SAVE_PACKET:
                              Do_Operations_While_Finish_To_Process_Command(Command_Position, Desc, Command_To_Send_Status_Enum.Finish_To_Send_And_Get_ACK);
                             break;
 

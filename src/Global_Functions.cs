@@ -255,14 +255,14 @@ namespace Shadow_Certification
             return "NULL";
         }
         /// <summary>
-        /// A null command counts as finished, so callers waiting on it stop. Only None and
+        /// A null command counts as finished, so callers waiting on it stop. Only Waiting_For_Send and
         /// Command_Sent_Wait_For_Response mean it is still pending.
         /// </summary>
         public static bool Is_Finish_To_Process_Command(Command_To_Send_To_Device_Object CMD)
         {
             if (CMD != null)
             {
-                if (CMD.Command_Status == Command_To_Send_Status_Enum.None || CMD.Command_Status == Command_To_Send_Status_Enum.Command_Sent_Wait_For_Response)
+                if (CMD.Command_Status == Command_To_Send_Status_Enum.Waiting_For_Send || CMD.Command_Status == Command_To_Send_Status_Enum.Command_Sent_Wait_For_Response)
                 {
                     return false;
                 }
