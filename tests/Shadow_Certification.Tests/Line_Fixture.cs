@@ -23,14 +23,21 @@ namespace Shadow_Certification.Tests
                 null
             };
             for (int i = 0; i < 50 && !(File.Exists("/tmp/ttyDEV0") && File.Exists("/tmp/ttyAPP1")); i++) Thread.Sleep(100);
-            Processes[2] = Start("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Device_Simulator.exe") + " /tmp/ttyDEV0 13");
-            Thread.Sleep(1500);
+            Processes[2] = Start("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Device_Simulator.exe") + " /tmp/ttyDEV0 13", true);
         }
 
-        private static Process Start(string File_Name, string Arguments)
+        /// <summary>With Wait_For_First_Line, returns once the program has printed that it is ready.</summary>
+        private static Process Start(string File_Name, string Arguments, bool Wait_For_First_Line = false)
         {
-            Process Started = Process.Start(new ProcessStartInfo(File_Name, Arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+            ManualResetEvent First_Line = new ManualResetEvent(false);
+            Process Started = new Process() { StartInfo = new ProcessStartInfo(File_Name, Arguments) { UseShellExecute = false, RedirectStandardOutput = true } };
+            Started.OutputDataReceived += (Sender, Line) => First_Line.Set();
+            Started.Start();
             Started.BeginOutputReadLine();
+            if (Wait_For_First_Line)
+            {
+                First_Line.WaitOne(10000);
+            }
             return Started;
         }
 
