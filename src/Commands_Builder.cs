@@ -314,9 +314,9 @@ namespace Shadow_Certification
                     }
                     if (Result_List.Count > 0)
                     {
-                        // Encoding.Default is the system ANSI code page, so bytes above 0x7F may
-                        // not map back one-to-one to the same byte values when written out.
-                        return System.Text.Encoding.Default.GetString(Result_List.ToArray());
+                        // Latin-1 (code page 28591) gives each byte the char with the same code,
+                        // so bytes above 0x7F are written out as the same byte values.
+                        return System.Text.Encoding.GetEncoding(28591).GetString(Result_List.ToArray());
                     }
                 }
                 catch

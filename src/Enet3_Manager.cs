@@ -529,8 +529,8 @@ namespace Shadow_Certification
         /// <summary>
         /// Called right after a frame completes. If its CRC equals that of the last frame sent and
         /// is non-zero, it is our own echo: it is rejected, and it marks the line as echoing if
-        /// that was still unknown. Both CRCs are zeroed either way, so a later identical frame is
-        /// taken as a real message.
+        /// that was still unknown, with nothing left to drop of that echo. Both CRCs are zeroed
+        /// either way, so a later identical frame is taken as a real message.
         /// </summary>
         private static bool Check_If_New_Valid_Message_Recieved()
         {
@@ -546,6 +546,8 @@ namespace Shadow_Certification
                 if (HasEcho == null)
                 {
                     HasEcho = true;
+                    // This echo went through the parser, so no byte of it is still owed.
+                    Total_Bytes_Sent = 0;
                 }
                 return false;
             }

@@ -85,6 +85,15 @@ namespace Shadow_Certification
         {
             try
             {
+                // Stops the worker of a session that is still running while its port is still open,
+                // so it can neither see the port closed and tear down the new connection nor run
+                // beside the new worker.
+                Serial_Communication_Status = Serial_Communication_Status.Communication_Not_Active;
+                if (Main_Process_Thread != null)
+                {
+                    Main_Process_Thread.Join();
+                }
+
                 // Closes an already open port first so PortName and BaudRate can be changed;
                 // SerialPort rejects a new PortName while open.
                 if (Serial_Port.IsOpen == true)
@@ -699,7 +708,10 @@ namespace Shadow_Certification
                 Serial_Communication_Status = Serial_Communication_Status.Communication_Not_Active;
                 Serial_Port.Close();
                 Serial_Commands_Manager.Reset();
-                Server_RowData_Queue.Clear();
+                lock (Server_RowData_Queue)
+                {
+                    Server_RowData_Queue.Clear();
+                }
 
                 Kill_Processing_Thread();
             }

@@ -21,6 +21,8 @@ namespace Shadow_Certification.Tests
             Assert.Equal("$SRVSerial,20,3,A$$**\u0010\u0010\u0010\u0001*20\r\n", Command);
             // An IMEI without a letter or digit goes as the broadcast FFFFFF.
             Assert.StartsWith("$SRVFFFFFF,12,1*", Commands_Builder.Get_Prefrom_Reset_To_Device_Command("--", 1));
+            // Firmware bytes above 0x7F stay the same char codes: the sum takes them as the bytes they are.
+            Assert.Equal("$SRVSerial,13,1,\u0080\u00E9\u00FF*DC\r\n", Commands_Builder.Get_Send_Firmware_Packet_Command("Serial", 1, new byte[] { 0x80, 0xE9, 0xFF }));
         }
 
         [Fact]

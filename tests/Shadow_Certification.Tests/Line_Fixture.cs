@@ -8,7 +8,8 @@ namespace Shadow_Certification.Tests
     /// <summary>
     /// The line the tests run over: socat links /tmp/ttyAPP0 (the program's end) to /tmp/ttyDEV0,
     /// where the unit's stand-in Device_Simulator answers, and /tmp/ttyAPP1 to /tmp/ttyDEV1, where
-    /// nothing answers. The test run must preload stubs/pty_modem_lines_shim.so (see README).
+    /// nothing answers but what a test writes there itself. The test run must preload
+    /// stubs/pty_modem_lines_shim.so (see README).
     /// </summary>
     public class Line_Fixture : IDisposable
     {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO.Ports;
 using System.Linq;
 using System.Threading;
 using Xunit;
@@ -161,6 +162,43 @@ namespace Shadow_Certification.Tests
             Serial_Communication_Notification Notification = Notifications.Single();
             Assert.Equal("Finish All Retries To Send Command", Notification.Message);
             Assert.False(Notification.Is_Need_To_Prefrom_Disconnection);
+        }
+
+        [Fact]
+        public void On_A_Line_That_Echoes_The_Reply_After_The_First_Echo_Is_Taken()
+        {
+            using (SerialPort Unit_End = new SerialPort("/tmp/ttyDEV1", 57600) { ReadTimeout = 3000 })
+            {
+                Unit_End.Open();
+                Unit_End.DiscardInBuffer();
+                Assert.True(Serial_Communication_Manager.Connect("/tmp/ttyAPP1", false));
+                Send(Messages_Types_Enum.TURN_ON_THE_MODEM_MESSAGE);
+
+                // The line gives the frame back as it went, then the unit acknowledges reference 1 ("2,1,1").
+                List<byte> Frame = new List<byte>();
+                while (Frame.Count == 0 || Frame[Frame.Count - 1] != 0x3E) Frame.Add((byte)Unit_End.ReadByte());
+                Frame.AddRange(new byte[] { 0x3C, 0xFF, 0x00, 0x30, 0x03, 0x63, 0x32, 0x2C, 0x31, 0x2C, 0x31, 0x82, 0x3E });
+                Unit_End.Write(Frame.ToArray(), 0, Frame.Count);
+
+                Assert.Equal(Command_To_Send_Status_Enum.Finish_To_Send_And_Get_ACK, Wait_For_Commands().Single().Command_Status);
+            }
+        }
+
+        [Fact]
+        public void Connect_While_Connected_Leaves_One_Worker_On_The_New_Port()
+        {
+            Assert.True(Serial_Communication_Manager.Connect("/tmp/ttyAPP1", false));
+            Assert.True(Serial_Communication_Manager.Connect("/tmp/ttyAPP0", false));
+            for (int i = 0; i < 4; i++)
+            {
+                Send(Messages_Types_Enum.TURN_ON_THE_MODEM_MESSAGE);
+                Send(Messages_Types_Enum.TURN_OFF_THE_MODEM_MESSAGE);
+            }
+
+            Assert.All(Wait_For_Commands(), Command => Assert.Equal(Command_To_Send_Status_Enum.Finish_To_Send_And_Get_ACK, Command.Command_Status));
+            // Each command went out once: a second worker would have sent some twice.
+            Assert.Equal(8, Serial_Communication_Manager.Get_Server_Row_Data(100).Count(Row_Data => !Row_Data.Is_Data_Recieved && Row_Data.Message_Data.StartsWith("3C0030")));
+            Assert.Empty(Notifications);
         }
 
         [Fact]
