@@ -9,7 +9,7 @@ namespace Shadow_Certification
         {
             try
             {
-                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, 10, false));
+                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.DEVICE_VERSION_MESSAGE, false));
             }
             catch
             {
@@ -20,7 +20,7 @@ namespace Shadow_Certification
         {
             try
             {
-                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, 12, false));
+                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.DO_RESET_TO_DEVICE_MESSAGE, false));
             }
             catch
             {
@@ -38,7 +38,7 @@ namespace Shadow_Certification
                 String Result   =   "";
                 if (Data != null && Data.Length > 0)
                 {
-                    Result      =   Get_Command_Header(Device_IMEI, Command_Reference_Number, 13, true);
+                    Result      =   Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.FIRMWARE_PACKET_MESSAGE, true);
                     for (Int32 i = 0; i < Data.Length; i++)
                     {
                         Result += Convert.ToChar(Data[i]).ToString ();
@@ -55,7 +55,7 @@ namespace Shadow_Certification
         {
             try
             {
-                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, 20, true) + AT_Command);
+                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.SEND_COMMAND_TO_MODEM_IN_DEBUG_MODE_MESSAGE, true) + AT_Command);
             }
             catch
             {
@@ -66,7 +66,7 @@ namespace Shadow_Certification
         {
             try
             {
-                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, 21, false));
+                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.TURN_ON_THE_MODEM_MESSAGE, false));
             }
             catch
             {
@@ -77,7 +77,7 @@ namespace Shadow_Certification
         {
             try
             {
-                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, 22, false));
+                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.TURN_OFF_THE_MODEM_MESSAGE, false));
             }
             catch
             {
@@ -92,7 +92,7 @@ namespace Shadow_Certification
         {
             try
             {
-                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, 30, true) + TX_Power.ToString ());
+                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.SET_BLUETOOTH_TX_POWER_MESSAGE, true) + TX_Power.ToString ());
             }
             catch
             {
@@ -103,7 +103,7 @@ namespace Shadow_Certification
         {
             try
             {
-                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, 31, true) + Channel_ID.ToString());
+                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.START_BLUETOOTH_ADVERTISING_MESSAGE, true) + Channel_ID.ToString());
             }
             catch
             {
@@ -114,7 +114,7 @@ namespace Shadow_Certification
         {
             try
             {
-                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, 32, false));
+                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.STOP_BLUETOOTH_ADVERTISING_MESSAGE, false));
             }
             catch
             {
@@ -125,7 +125,7 @@ namespace Shadow_Certification
         {
             try
             {
-                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, 33, true) + Channel_ID.ToString());
+                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.START_BLUETOOTH_TONE_CW_TEST_MODE_MESSAGE, true) + Channel_ID.ToString());
             }
             catch
             {
@@ -136,7 +136,7 @@ namespace Shadow_Certification
         {
             try
             {
-                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, 34, false));
+                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.STOP_BLUETOOTH_TONE_CW_TEST_MODE_MESSAGE, false));
             }
             catch
             {
@@ -147,7 +147,7 @@ namespace Shadow_Certification
         {
             try
             {
-                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, 35, true) + Channel_ID.ToString());
+                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.START_BLUETOOTH_TRANSSMITER_TEST_MODE_MESSAGE, true) + Channel_ID.ToString());
             }
             catch
             {
@@ -158,7 +158,7 @@ namespace Shadow_Certification
         {
             try
             {
-                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, 36, false));
+                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.STOP_BLUETOOTH_TRANSSMITER_TEST_MODE_MESSAGE, false));
             }
             catch
             {
@@ -169,7 +169,7 @@ namespace Shadow_Certification
         {
             try
             {
-                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, 37, true) + Channel_ID.ToString());
+                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.START_BLUETOOTH_RECIEVER_TEST_MODE_MESSAGE, true) + Channel_ID.ToString());
             }
             catch
             {
@@ -180,7 +180,7 @@ namespace Shadow_Certification
         {
             try
             {
-                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, 38, false));
+                return Get_Result_Command(Get_Command_Header(Device_IMEI, Command_Reference_Number, (Byte)Messages_Types_Enum.STOP_BLUETOOTH_RECIEVER_TEST_MODE_MESSAGE, false));
             }
             catch
             {

@@ -628,7 +628,7 @@ namespace Shadow_Certification
             {
                 if ((Incoming_Data_Buffer != null) &&
                     (Incoming_Data_Buffer.Count >= 7) &&
-                    (Incoming_Data_Buffer[5] == 2))
+                    (Incoming_Data_Buffer[5] == (byte)Messages_Types_Enum.ACK_MESSAGE))
                 {
                     Device_ACK_Message Device_ACK_Message_Object = new Device_ACK_Message();
 
