@@ -254,7 +254,7 @@ namespace Shadow_Certification
             {
                 if (Message_Recieved != null)
                 {
-                    byte Res = (byte)Message_Recieved.ACK_Result;
+                    byte Res = Message_Recieved.ACK_Result;
                     string Desc = Global_Functions.Get_Save_DFU_Packet_Response_Command_Status_Description((Save_DFU_Packet_Result_Enum)Res);
                     // Any result other than SUCCSESS_SAVE_PACKET fails this packet and cancels every remaining
                     // firmware packet. Returns true for a NACK as well, because the ACK was

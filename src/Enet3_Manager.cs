@@ -405,7 +405,7 @@ namespace Shadow_Certification
                     {
                         try
                         {
-                            Insert_Byte_Into_Array(ref data, ref Checksum, Convert.ToByte(Data_Array[i]), true, true);
+                            Insert_Byte_Into_Array(ref data, ref Checksum, Data_Array[i], true, true);
                         }
                         catch
                         {
