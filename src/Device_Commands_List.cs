@@ -54,10 +54,10 @@ namespace Shadow_Certification
         {
             // This is a new list, but it holds the same command objects. History comes first, then
             // pending, so the order follows completion and then queue order.
-            List<Command_To_Send_To_Device_Object> ReSult = new List<Command_To_Send_To_Device_Object>();
-            ReSult.AddRange(History_Commands_List);
-            ReSult.AddRange(Commands_List);
-            return ReSult;
+            List<Command_To_Send_To_Device_Object> Result = new List<Command_To_Send_To_Device_Object>();
+            Result.AddRange(History_Commands_List);
+            Result.AddRange(Commands_List);
+            return Result;
         }
 
         /// <summary>

@@ -96,7 +96,7 @@ namespace Shadow_Certification
                         Port_Connection.Read(temp_Byte_Array, 0, 1);
 
                         //should we cancel the received byte
-                        if (Check_If_Need_To_Cancell_Eccoo_Bytes())
+                        if (Check_If_Need_To_Cancel_Echo_Bytes())
                         {
                             //no operation
                         }
@@ -151,7 +151,7 @@ namespace Shadow_Certification
                     for (int i = 0; i < BytesCount; i++)
                     {
                         //should we cancel the received byte
-                        if (Check_If_Need_To_Cancell_Eccoo_Bytes())
+                        if (Check_If_Need_To_Cancel_Echo_Bytes())
                         {
                             //no operation
                         }
@@ -582,12 +582,12 @@ namespace Shadow_Certification
         }
 
         #endregion
-        #region Check_If_Need_To_Cancell_Eccoo_Bytes
+        #region Check_If_Need_To_Cancel_Echo_Bytes
         /// <summary>
         /// Drops one incoming byte for each byte of the last send, but only once echo is known.
         /// Until then echoes pass to the parser and are caught by the CRC check.
         /// </summary>
-        private static bool Check_If_Need_To_Cancell_Eccoo_Bytes()
+        private static bool Check_If_Need_To_Cancel_Echo_Bytes()
         {
             if (HasEcho == true && Total_Bytes_Sent > 0)
             {
